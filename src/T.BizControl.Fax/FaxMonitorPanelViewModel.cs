@@ -6,6 +6,7 @@ using System.Linq;
 using T.Common.Thread;
 using System.Windows.Input;
 using System.Windows;
+using System.Windows.Threading;
 using System.Diagnostics;
 using FAXCOMEXLib;
 using HSUCF.WPF.Core;
@@ -24,6 +25,10 @@ namespace T.BizControl.Fax
         /// 异步管理器
         /// </summary>
         private AsyncManager _asyncManager = null;
+        /// <summary>
+        /// 自动刷新计时器
+        /// </summary>
+        private DispatcherTimer _refreshTimer = new DispatcherTimer();
         #endregion
 
         #region 属性
@@ -67,6 +72,7 @@ namespace T.BizControl.Fax
             set
             {
                 SetValue(() => IsAutoRefresh, value);
+                _refreshTimer.IsEnabled = value;
             }
         }
         /// <summary>
@@ -81,6 +87,7 @@ namespace T.BizControl.Fax
             set
             {
                 SetValue(() => RefreshInterval, value);
+                _refreshTimer.Interval = TimeSpan.FromSeconds(value);
             }
         }
         #endregion
@@ -192,6 +199,7 @@ namespace T.BizControl.Fax
         /// </summary>
         public FaxMonitorPanelViewModel()
         {
+            this._refreshTimer.Tick += (sender, e) => GetAllFaxTask();
             this.IsAutoRefresh = true;
             this.RefreshInterval = 5;
             this._asyncManager = new AsyncManager(p => ErrorHandle(p));
@@ -344,11 +352,11 @@ namespace T.BizControl.Fax
                 string filename = fojobSend.DocumentName;
                 //取消现有的传真任务
                 CommFunc.CancelTask(this.SelectedItem.TaskId);
-                //删除传真任务
-                FaxTask.Instance.Tasks.Remove(this.SelectedItem);
                 //重新设置任务
                 string unit = FaxConfig.Instance.FaxNumbers.ToList().Find(p => p.PhoneNum == this.SelectedItem.FaxNo).Memo;
                 Task task = CommFunc.SendFax(this.SelectedItem.ConfigFilePath, this.SelectedItem.FaxNo, "sender", filename, unit, FAX_PRIORITY_TYPE_ENUM.fptHIGH);
+                //删除传真任务（列表移除选中项后 SelectedItem 随之清空，故在用完它之后）
+                FaxTask.Instance.Tasks.Remove(this.SelectedItem);
                 //添加任务
                 ConfigOperateFunc.AddTask(task);
                 //刷新任务列表
@@ -398,11 +406,11 @@ namespace T.BizControl.Fax
                 string filename = fojobSend.DocumentName;
                 //取消现有的传真任务
                 CommFunc.CancelTask(this.SelectedItem.TaskId);
-                //删除传真任务
-                FaxTask.Instance.Tasks.Remove(this.SelectedItem);
                 //重新设置任务
                 string unit = FaxConfig.Instance.FaxNumbers.ToList().Find(p => p.PhoneNum == this.SelectedItem.FaxNo).Memo;
                 Task task = CommFunc.SendFax(this.SelectedItem.ConfigFilePath, this.SelectedItem.FaxNo, "sender", filename, unit, FAX_PRIORITY_TYPE_ENUM.fptLOW);
+                //删除传真任务（列表移除选中项后 SelectedItem 随之清空，故在用完它之后）
+                FaxTask.Instance.Tasks.Remove(this.SelectedItem);
                 //添加任务
                 ConfigOperateFunc.AddTask(task);
                 //刷新任务列表
@@ -488,6 +496,7 @@ namespace T.BizControl.Fax
                 }
             }
             FaxTask.Instance.Save();
+            this.ItemsSource = FaxTask.Instance.Tasks;
         }
         #endregion
 

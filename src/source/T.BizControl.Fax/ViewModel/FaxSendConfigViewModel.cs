@@ -131,6 +131,7 @@ namespace T.BizControl.Fax
         /// </summary>
         private void Confirm()
         {
+            ConfigOperateFunc.UpdateFaxTaskConfig(new FaxTaskConfig() { DesiredBPS = this.DesiredBPS, DesiredECM = this.DesiredECM, RetryTimes = this.RetryTimes, DailWait = int.Parse(this.DailWait), MaxFailTimes = this.MaxFailTimes, DocPath = this.DocPath });
             _window.DialogResult = true;
             _window.Close();
         }
@@ -169,7 +170,7 @@ namespace T.BizControl.Fax
                 MaxFailTimes = FaxConfig.Instance.FaxTaskConfig.MaxFailTimes == 0 ? 6 : FaxConfig.Instance.FaxTaskConfig.MaxFailTimes;
                 RetryTimes = FaxConfig.Instance.FaxTaskConfig.RetryTimes == 0 ? 5 : FaxConfig.Instance.FaxTaskConfig.RetryTimes;
                 DocPath = FaxConfig.Instance.FaxTaskConfig.DocPath;
-                DesiredECM = FaxConfig.Instance.FaxTaskConfig.DocPath;
+                DesiredECM = FaxConfig.Instance.FaxTaskConfig.DesiredECM;
             }
             else
             {

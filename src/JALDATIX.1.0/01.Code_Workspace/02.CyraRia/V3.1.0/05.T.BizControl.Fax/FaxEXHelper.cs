@@ -78,6 +78,7 @@ namespace T.BizControl.Fax
                 faxDocument.Priority = priority;
                 faxDocument.Recipients.Add(parFaxNumber, parRecipientName);
                 faxDocument.Body = parFileName;
+                faxDocument.DocumentName = parDisplayName;
                 faxDocument.ScheduleType = FAX_SCHEDULE_TYPE_ENUM.fstSPECIFIC_TIME;
                 faxDocument.ScheduleTime = DateTime.Now;
                 object objRetId = faxDocument.ConnectedSubmit(insFaxServerClassEX);
