@@ -105,6 +105,7 @@ namespace T.BizControl.Fax
             if (isAdd)
             {
                 this.Title = "新增";
+                this.FaxNoEnable = true;
             }
             else
             {

@@ -115,7 +115,7 @@ namespace T.BizControl.Fax
                 Station = FaxNumber,
                 DailPre = DailPre,
                 Init = Init,
-                OnOff = _devices.ToList().Find(p=>p.ModemName==_device.ModemName).OnOff
+                OnOff = _devices.ToList().Find(p=>p.ModemName==DeviceName).OnOff
             };
             _window.DialogResult = true;
             _window.Close();
