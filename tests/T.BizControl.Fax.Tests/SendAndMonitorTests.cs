@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using FAXCOMEXLib;
 using Xunit;
 
@@ -52,6 +53,12 @@ namespace T.BizControl.Fax.Tests
             Assert.Equal(FAX_JOB_STATUS_ENUM.fjsPENDING, job.Status);
             Assert.Equal("报价单.txt", job.DocumentName);
             Assert.Contains("<TaskId>" + task.TaskId + "</TaskId>", File.ReadAllText(TestHost.TaskFile));
+
+            //直接查询任务后，连接已断开
+            Assert.Equal(task.Sender, CommFunc.GetTask(task.TaskId).Sender);
+            object helper = typeof(CommFunc).GetField("faxHelperEX", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            FaxServer server = (FaxServer)typeof(FaxHelperEX).GetField("insFaxServerClassEX", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(helper);
+            Assert.Throws<InvalidOperationException>(() => server.Folders);
         }
 
         [Fact]

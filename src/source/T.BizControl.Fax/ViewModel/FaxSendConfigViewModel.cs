@@ -185,11 +185,14 @@ namespace T.BizControl.Fax
 
         #region Public Method
         /// <summary>
-        /// 设置默认值
+        /// 设置默认值（已读取的模式不在选项中时取第一项）
         /// </summary>
         public void SetDefault()
         {
-            DesiredECM = DesiredECMSource.Count > 0 ? DesiredECMSource[0] : null;
+            if (!DesiredECMSource.Contains(DesiredECM))
+            {
+                DesiredECM = DesiredECMSource.Count > 0 ? DesiredECMSource[0] : null;
+            }
         }
         #endregion
     }

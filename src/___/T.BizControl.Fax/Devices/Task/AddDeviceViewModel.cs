@@ -4,6 +4,7 @@ namespace T.BizControl.Fax
     using System.Linq;
     using System.Windows;
     using System.Windows.Input;
+    using T.BizControl.BaseControl;
 
     public class AddDeviceViewModel : ViewModelBase
     {
@@ -107,6 +108,11 @@ namespace T.BizControl.Fax
 
         private void Confirm()
         {
+            if (!_devices.ToList().Exists(p => p.ModemName == DeviceName))
+            {
+                TMessageBox.ShowTips("请先选择设备名称");
+                return;
+            }
             Device = new FaxDevice()
             {
                 ModemId = this.DeviceId,

@@ -106,17 +106,24 @@ namespace T.BizControl.Fax
             Task task = new Task();
             FaxOutgoingQueue queue = insFaxServerClassEX.Folders.OutgoingQueue;
             queue.Refresh();
-            FaxOutgoingJob job = (FaxOutgoingJob)queue.GetJob(taskId);
-            task.TaskId = taskId;
-            task.Date = job.ScheduledTime.ToString("yyyy-MM-dd");
-            task.BeginTime = job.ScheduledTime.ToString("HH:mm:ss");
-            task.DeviceId = job.DeviceId;
-            task.FailCount = job.Retries;
-            task.Sender = job.Sender.FaxNumber;
-            task.Priorty = job.Priority;
-            task.SendStatus = (int)job.Status;
-            task.TaskStatus = job.ExtendedStatusCode;
-            task.Size = job.Size / 1024; 
+            try
+            {
+                FaxOutgoingJob job = (FaxOutgoingJob)queue.GetJob(taskId);
+                task.TaskId = taskId;
+                task.Date = job.ScheduledTime.ToString("yyyy-MM-dd");
+                task.BeginTime = job.ScheduledTime.ToString("HH:mm:ss");
+                task.DeviceId = job.DeviceId;
+                task.FailCount = job.Retries;
+                task.Sender = job.Sender.FaxNumber;
+                task.Priorty = job.Priority;
+                task.SendStatus = (int)job.Status;
+                task.TaskStatus = job.ExtendedStatusCode;
+                task.Size = job.Size / 1024; 
+            }
+            finally
+            {
+                insFaxServerClassEX.Disconnect();
+            }
             return task;
         }
         #endregion
