@@ -108,7 +108,8 @@ namespace T.BizControl.Fax
 
         private void Confirm()
         {
-            if (!_devices.ToList().Exists(p => p.ModemName == DeviceName))
+            FaxDevice chosen = _devices.ToList().Find(p => p.ModemName == DeviceName);
+            if (chosen == null)
             {
                 TMessageBox.ShowTips("请先选择设备名称");
                 return;
@@ -121,7 +122,7 @@ namespace T.BizControl.Fax
                 Station = FaxNumber,
                 DailPre = DailPre,
                 Init = Init,
-                OnOff = _devices.ToList().Find(p=>p.ModemName==DeviceName).OnOff
+                OnOff = chosen.OnOff
             };
             _window.DialogResult = true;
             _window.Close();
