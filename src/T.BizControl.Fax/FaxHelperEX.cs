@@ -108,7 +108,7 @@ namespace T.BizControl.Fax
             queue.Refresh();
             try
             {
-                FaxOutgoingJob job = (FaxOutgoingJob)queue.GetJob(taskId);
+                FaxOutgoingJob job = queue.GetJob(taskId);
                 task.TaskId = taskId;
                 task.Date = job.ScheduledTime.ToString("yyyy-MM-dd");
                 task.BeginTime = job.ScheduledTime.ToString("HH:mm:ss");
@@ -161,7 +161,7 @@ namespace T.BizControl.Fax
             queue.Refresh();
             try
             {
-                FaxOutgoingJob job = (FaxOutgoingJob)queue.GetJob(taskId);
+                FaxOutgoingJob job = queue.GetJob(taskId);
                 job.Pause();
             }
             finally
@@ -185,7 +185,7 @@ namespace T.BizControl.Fax
             queue.Refresh();
             try
             {
-                FaxOutgoingJob job = (FaxOutgoingJob)queue.GetJob(taskId);
+                FaxOutgoingJob job = queue.GetJob(taskId);
                 job.Cancel();
             }
             finally
@@ -204,7 +204,7 @@ namespace T.BizControl.Fax
             queue.Refresh();
             try
             {
-                FaxOutgoingJob job = (FaxOutgoingJob)queue.GetJob(taskId);
+                FaxOutgoingJob job = queue.GetJob(taskId);
                 job.Restart();
             }
             finally
@@ -224,7 +224,7 @@ namespace T.BizControl.Fax
             queue.Refresh();
             try
             {
-                FaxOutgoingJob job = (FaxOutgoingJob)queue.GetJob(taskId);
+                FaxOutgoingJob job = queue.GetJob(taskId);
                 deviceId = job.DeviceId;
             }
             finally
@@ -251,7 +251,7 @@ namespace T.BizControl.Fax
             {
                 for (int i = 1; i <= faxJobs.Count; i++)
                 {
-                    FaxOutgoingJob faxJob = faxJobs[i] as FaxOutgoingJob;
+                    FaxOutgoingJob faxJob = faxJobs[i];
                     if (faxJob != null)
                     {
                         _faxOutgoingJobQueue.Add(faxJob.Id, faxJob);
@@ -279,7 +279,7 @@ namespace T.BizControl.Fax
 
             for (int i = 1; i <= faxDevices.Count; i++)
             {
-                IFaxDevice faxDevice = (IFaxDevice)faxDevices[i];
+                IFaxDevice faxDevice = faxDevices[i];
                 deviceByName.Add(faxDevice.DeviceName, faxDevice);
             }
             insFaxServerClassEX.Disconnect();
@@ -300,7 +300,7 @@ namespace T.BizControl.Fax
             FaxDevices faxDevices = insFaxServerClassEX.GetDevices();
             for (int i = 1; i <= faxDevices.Count; i++)
             {
-                 IFaxDevice faxDevice = (IFaxDevice)faxDevices[i];
+                 IFaxDevice faxDevice = faxDevices[i];
                  if (faxDevice.DeviceName == device.ModemName)
                 {
                     faxDevice.ReceiveMode = FAX_DEVICE_RECEIVE_MODE_ENUM.fdrmAUTO_ANSWER;
@@ -325,7 +325,7 @@ namespace T.BizControl.Fax
             FaxDevices faxDevices = insFaxServerClassEX.GetDevices();
             for (int i = 1; i <= faxDevices.Count; i++)
             {
-                IFaxDevice faxDevice = (IFaxDevice)faxDevices[i];
+                IFaxDevice faxDevice = faxDevices[i];
                 if (faxDevice.Id == deviceId)
                 {
                     faxDevice.SendEnabled = newStatus;
