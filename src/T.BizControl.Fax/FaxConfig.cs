@@ -53,7 +53,6 @@ namespace T.BizControl.Fax
                 if (instance == null)
                 {
                     instance = new FaxConfig();
-                    string configFilePath = GContext.Get<IAppPath>().ConfigPath;
                     DirectoryInfo dir = new DirectoryInfo(GContext.Get<IAppPath>().ConfigPath);
                     string fileFullDirectory =dir.Parent.Parent.Parent.FullName+"\\Config";
                     string FaxFullDirectory = Path.Combine(fileFullDirectory, "Fax");
@@ -88,7 +87,6 @@ namespace T.BizControl.Fax
         {
             try
             {
-                string configFilePath = GContext.Get<IAppPath>().ConfigPath;
                 DirectoryInfo dir = new DirectoryInfo(GContext.Get<IAppPath>().ConfigPath);
                 string fileFullDirectory = dir.Parent.Parent.Parent.FullName + "\\Config";
                 string projFullDirectory = Path.Combine(fileFullDirectory, "Fax");

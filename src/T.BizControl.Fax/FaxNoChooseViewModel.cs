@@ -114,7 +114,6 @@ namespace T.BizControl.Fax
                 TMessageBox.ShowTips("请先指定发送的传真号");
                 return;
             }
-            CustomersPhone entity = FaxConfig.Instance.FaxNumbers.ToList().Find(p => p.PhoneNum == SelectedItem.PhoneNum);
             if(CommFunc.ConfirmFaxService()==false)
             {
                 TMessageBox.ShowTips("请先安装Windows传真服务");
