@@ -24,7 +24,6 @@ namespace T.BizControl.Fax
                 {
                     dev.ModemId = dd.Value.Id;
                     dev.ModemName = dd.Value.DeviceName;
-                    dev.ModemId = dd.Value.Id;
                     dev.OnOff = dd.Value.SendEnabled;
                     dev.Status = dd.Value.SendingNow;
                     dev.Station = dd.Value.TSID;
@@ -224,7 +223,6 @@ namespace T.BizControl.Fax
                 {
                     dev.ModemId = dd.Value.Id;
                     dev.ModemName = dd.Value.DeviceName;
-                    dev.ModemId = dd.Value.Id;
                     dev.OnOff = dd.Value.SendEnabled;
                     dev.Status = dd.Value.SendingNow;
                     dev.Station = dd.Value.TSID;
