@@ -16,17 +16,17 @@ namespace T.BizControl.Fax
             ObservableCollection<FaxDevice> devices = new ObservableCollection<FaxDevice>();
             Dictionary<string, IFaxDevice> faxDevices = CommFunc.GetAllDevices();
             FaxDevice dev;
-            foreach (KeyValuePair<string, IFaxDevice> dd in faxDevices)
+            foreach (KeyValuePair<string, IFaxDevice> pair in faxDevices)
             {
-                dev = FaxConfig.Instance.FaxDevices.ToList().Find(p => p.ModemName == dd.Value.DeviceName);
+                dev = FaxConfig.Instance.FaxDevices.ToList().Find(p => p.ModemName == pair.Value.DeviceName);
 
                 if (dev != null)
                 {
-                    dev.ModemId = dd.Value.Id;
-                    dev.ModemName = dd.Value.DeviceName;
-                    dev.OnOff = dd.Value.SendEnabled;
-                    dev.Status = dd.Value.SendingNow;
-                    dev.Station = dd.Value.TSID;
+                    dev.ModemId = pair.Value.Id;
+                    dev.ModemName = pair.Value.DeviceName;
+                    dev.OnOff = pair.Value.SendEnabled;
+                    dev.Status = pair.Value.SendingNow;
+                    dev.Station = pair.Value.TSID;
                     devices.Add(dev);
                 }
             }
@@ -215,17 +215,17 @@ namespace T.BizControl.Fax
             ObservableCollection<FaxDevice> devices = new ObservableCollection<FaxDevice>();
             Dictionary<string, IFaxDevice> faxDevices = CommFunc.GetAllDevices();
             FaxDevice dev;
-            foreach (KeyValuePair<string, IFaxDevice> dd in faxDevices)
+            foreach (KeyValuePair<string, IFaxDevice> pair in faxDevices)
             {
-                dev = FaxConfig.Instance.FaxDevices.ToList().Find(p => p.ModemName == dd.Value.DeviceName);
+                dev = FaxConfig.Instance.FaxDevices.ToList().Find(p => p.ModemName == pair.Value.DeviceName);
 
                 if (dev != null)
                 {
-                    dev.ModemId = dd.Value.Id;
-                    dev.ModemName = dd.Value.DeviceName;
-                    dev.OnOff = dd.Value.SendEnabled;
-                    dev.Status = dd.Value.SendingNow;
-                    dev.Station = dd.Value.TSID;
+                    dev.ModemId = pair.Value.Id;
+                    dev.ModemName = pair.Value.DeviceName;
+                    dev.OnOff = pair.Value.SendEnabled;
+                    dev.Status = pair.Value.SendingNow;
+                    dev.Station = pair.Value.TSID;
                     devices.Add(dev);
                 }
             }
