@@ -75,7 +75,7 @@ namespace T.BizControl.Fax
             set { SetValue(() => DocPath, value); }
         }
         #endregion
-        #region Charge
+        #region Constructor and Command
         /// <summary>
         /// 构造函数
         /// </summary>
