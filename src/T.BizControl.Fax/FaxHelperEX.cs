@@ -69,10 +69,10 @@ namespace T.BizControl.Fax
             string parRecipientName, FAX_PRIORITY_TYPE_ENUM priority)
         {
             Task task = new Task();
+            Connect();
             try
             {
                 FaxDocument faxDocument = new FaxDocument();
-                Connect();
                 this.SetOutgoingQueue(insFaxServerClassEX);
                 faxDocument.Sender.FaxNumber = FaxConfig.Instance.FaxDevices.Where(p => p.OnOff).ToList()[0].Station;
                 faxDocument.Priority = priority;
@@ -142,8 +142,8 @@ namespace T.BizControl.Fax
             outgoingQueue.Retries = FaxConfig.Instance.FaxTaskConfig.RetryTimes; //传送传真失败后，重试发送传真的次数。  
             outgoingQueue.RetryDelay = FaxConfig.Instance.FaxTaskConfig.DailWait; //重试发送传真的间隔时间，即经过多长时间才第二次尝试发送传真。
             outgoingQueue.UseDeviceTSID = true;       //指定是否每份传真文件都应使用设备的 TSID （供传真接受站点标识。）。
-            outgoingQueue.Save(); //保存以上更改
             outgoingQueue.Branding = true;
+            outgoingQueue.Save(); //保存以上更改
         }
 
         #endregion SetOutgoingQueue()
@@ -275,14 +275,20 @@ namespace T.BizControl.Fax
             Dictionary<string, IFaxDevice> deviceByName = new Dictionary<string, IFaxDevice>();
 
             this.Connect();
-            FaxDevices faxDevices = insFaxServerClassEX.GetDevices();
-
-            for (int i = 1; i <= faxDevices.Count; i++)
+            try
             {
-                IFaxDevice faxDevice = faxDevices[i];
-                deviceByName.Add(faxDevice.DeviceName, faxDevice);
+                FaxDevices faxDevices = insFaxServerClassEX.GetDevices();
+
+                for (int i = 1; i <= faxDevices.Count; i++)
+                {
+                    IFaxDevice faxDevice = faxDevices[i];
+                    deviceByName.Add(faxDevice.DeviceName, faxDevice);
+                }
             }
-            insFaxServerClassEX.Disconnect();
+            finally
+            {
+                insFaxServerClassEX.Disconnect();
+            }
             return deviceByName;
         }
 
@@ -297,18 +303,24 @@ namespace T.BizControl.Fax
         public void SetDeviceConfig(FaxDevice device)
         {
             this.Connect();
-            FaxDevices faxDevices = insFaxServerClassEX.GetDevices();
-            for (int i = 1; i <= faxDevices.Count; i++)
+            try
             {
-                 IFaxDevice faxDevice = faxDevices[i];
-                 if (faxDevice.DeviceName == device.ModemName)
+                FaxDevices faxDevices = insFaxServerClassEX.GetDevices();
+                for (int i = 1; i <= faxDevices.Count; i++)
                 {
-                    faxDevice.ReceiveMode = FAX_DEVICE_RECEIVE_MODE_ENUM.fdrmAUTO_ANSWER;
-                    faxDevice.TSID = device.Station;
-                    faxDevice.Save();
+                     IFaxDevice faxDevice = faxDevices[i];
+                     if (faxDevice.DeviceName == device.ModemName)
+                    {
+                        faxDevice.ReceiveMode = FAX_DEVICE_RECEIVE_MODE_ENUM.fdrmAUTO_ANSWER;
+                        faxDevice.TSID = device.Station;
+                        faxDevice.Save();
+                    }
                 }
             }
-            insFaxServerClassEX.Disconnect();
+            finally
+            {
+                insFaxServerClassEX.Disconnect();
+            }
         }
          #endregion SetDeviceConfig()
  
@@ -322,17 +334,23 @@ namespace T.BizControl.Fax
         public void UpdateDeviceStatus(bool newStatus, int deviceId)
         {
             this.Connect();
-            FaxDevices faxDevices = insFaxServerClassEX.GetDevices();
-            for (int i = 1; i <= faxDevices.Count; i++)
+            try
             {
-                IFaxDevice faxDevice = faxDevices[i];
-                if (faxDevice.Id == deviceId)
+                FaxDevices faxDevices = insFaxServerClassEX.GetDevices();
+                for (int i = 1; i <= faxDevices.Count; i++)
                 {
-                    faxDevice.SendEnabled = newStatus;
-                    faxDevice.Save();
+                    IFaxDevice faxDevice = faxDevices[i];
+                    if (faxDevice.Id == deviceId)
+                    {
+                        faxDevice.SendEnabled = newStatus;
+                        faxDevice.Save();
+                    }
                 }
             }
-            insFaxServerClassEX.Disconnect();
+            finally
+            {
+                insFaxServerClassEX.Disconnect();
+            }
         }
         #endregion
     }

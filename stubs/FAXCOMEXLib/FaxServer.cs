@@ -16,6 +16,7 @@ namespace FAXCOMEXLib
         internal static readonly List<FaxOutgoingJob> Jobs = new List<FaxOutgoingJob>();
         internal static int Retries;
         internal static int RetryDelay;
+        internal static bool Branding;
         private static long _lastJobId = DateTime.Now.Ticks;
 
         /// <summary>
@@ -96,13 +97,13 @@ namespace FAXCOMEXLib
 
         public int RetryDelay { get; set; }
 
-        public void Refresh()
+        public virtual void Refresh()
         {
             Retries = FaxService.Retries;
             RetryDelay = FaxService.RetryDelay;
         }
 
-        public void Save()
+        public virtual void Save()
         {
             FaxService.Retries = Retries;
             FaxService.RetryDelay = RetryDelay;
@@ -120,13 +121,25 @@ namespace FAXCOMEXLib
     }
 
     /// <summary>
-    /// 发送队列：队列配置与队列中的任务
+    /// 发送队列：队列配置（发送者标志也在 Save 后保存到服务）与队列中的任务
     /// </summary>
     public class FaxOutgoingQueue : FaxConfiguration
     {
         public bool UseDeviceTSID { get; set; }
 
         public bool Branding { get; set; }
+
+        public override void Refresh()
+        {
+            base.Refresh();
+            Branding = FaxService.Branding;
+        }
+
+        public override void Save()
+        {
+            base.Save();
+            FaxService.Branding = Branding;
+        }
 
         /// <summary>
         /// 取队列中的任务，不在队列中时抛出异常

@@ -53,6 +53,10 @@ namespace T.BizControl.Fax.Tests
             Assert.Equal(FAX_JOB_STATUS_ENUM.fjsPENDING, job.Status);
             Assert.Equal("报价单.txt", job.DocumentName);
             Assert.Contains("<TaskId>" + task.TaskId + "</TaskId>", File.ReadAllText(TestHost.TaskFile));
+            //发送时对发送队列的设置已保存到服务
+            FaxServer service = new FaxServer();
+            service.Connect(Environment.MachineName);
+            Assert.True(service.Folders.OutgoingQueue.Branding);
 
             //直接查询任务后，连接已断开
             Assert.Equal(task.Sender, CommFunc.GetTask(task.TaskId).Sender);
