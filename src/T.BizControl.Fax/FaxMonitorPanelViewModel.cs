@@ -350,11 +350,11 @@ namespace T.BizControl.Fax
                 if (fojobSend == null)
                     return;
                 string filename = fojobSend.DocumentName;
-                //取消现有的传真任务
-                CommFunc.CancelTask(this.SelectedItem.TaskId);
-                //重新设置任务
-                string unit = FaxConfig.Instance.FaxNumbers.ToList().Find(p => p.PhoneNum == this.SelectedItem.FaxNo).Memo;
+                //重新设置任务（号码已不在号码簿中时不带接收者名称）
+                string unit = FaxConfig.Instance.FaxNumbers.ToList().Find(p => p.PhoneNum == this.SelectedItem.FaxNo)?.Memo;
                 Task task = CommFunc.SendFax(this.SelectedItem.ConfigFilePath, this.SelectedItem.FaxNo, "sender", filename, unit, FAX_PRIORITY_TYPE_ENUM.fptHIGH);
+                //新任务发出后再取消现有的传真任务，发送失败时原任务仍在队列中
+                CommFunc.CancelTask(this.SelectedItem.TaskId);
                 //删除传真任务（列表移除选中项后 SelectedItem 随之清空，故在用完它之后）
                 FaxTask.Instance.Tasks.Remove(this.SelectedItem);
                 //添加任务
@@ -404,11 +404,11 @@ namespace T.BizControl.Fax
                 if (fojobSend == null)
                     return;
                 string filename = fojobSend.DocumentName;
-                //取消现有的传真任务
-                CommFunc.CancelTask(this.SelectedItem.TaskId);
-                //重新设置任务
-                string unit = FaxConfig.Instance.FaxNumbers.ToList().Find(p => p.PhoneNum == this.SelectedItem.FaxNo).Memo;
+                //重新设置任务（号码已不在号码簿中时不带接收者名称）
+                string unit = FaxConfig.Instance.FaxNumbers.ToList().Find(p => p.PhoneNum == this.SelectedItem.FaxNo)?.Memo;
                 Task task = CommFunc.SendFax(this.SelectedItem.ConfigFilePath, this.SelectedItem.FaxNo, "sender", filename, unit, FAX_PRIORITY_TYPE_ENUM.fptLOW);
+                //新任务发出后再取消现有的传真任务，发送失败时原任务仍在队列中
+                CommFunc.CancelTask(this.SelectedItem.TaskId);
                 //删除传真任务（列表移除选中项后 SelectedItem 随之清空，故在用完它之后）
                 FaxTask.Instance.Tasks.Remove(this.SelectedItem);
                 //添加任务

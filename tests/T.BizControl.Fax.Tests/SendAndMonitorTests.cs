@@ -144,6 +144,8 @@ namespace T.BizControl.Fax.Tests
         {
             Task task = Send("报价单.txt");
             FaxMonitorPanelViewModel vm = MonitorWithSelected(task);
+            //号码已从号码簿删除，仍发往任务的号码
+            FaxConfig.Instance.FaxNumbers.Clear();
 
             vm.PriorSendCommand.Execute(null);
             Task prior = Assert.Single(FaxTask.Instance.Tasks);
