@@ -65,8 +65,14 @@ namespace T.BizControl.Fax
                     {
                         instance =FormHelper.XmlDeserializeObject<FaxConfig>(File.ReadAllText(FaxFullPath));
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        //配置文件在却读不出时报错，不换成空配置，以免下次保存把号码簿和设备覆盖
+                        if (File.Exists(FaxFullPath))
+                        {
+                            instance = null;
+                            throw new OException("无法读取传真配置文件" + FaxFullPath, ex.Message, true);
+                        }
                         instance.FaxNumbers = new ObservableCollection<CustomersPhone>();
                         instance.FaxDevices = new ObservableCollection<FaxDevice>();
                         instance.FaxTaskConfig = new FaxTaskConfig();

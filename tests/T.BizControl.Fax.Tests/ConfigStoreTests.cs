@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using FAXCOMEXLib;
 using O.Common.Public;
 using Xunit;
@@ -32,6 +34,13 @@ namespace T.BizControl.Fax.Tests
             Assert.Equal(new object[] { TestHost.ConfiguredDevice, "6601", true }, new object[] { device.ModemName, device.Station, device.OnOff });
             Assert.Equal(3, saved.FaxTaskConfig.RetryTimes);
             Assert.Equal("禁用", saved.FaxTaskConfig.DesiredECM);
+
+            //读不出的 FaxConfig.xml 不换成空配置，以免下次保存把它覆盖
+            File.WriteAllText(TestHost.ConfigFile, "不是配置");
+            typeof(FaxConfig).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Exception error = Record.Exception(() => FaxConfig.Instance);
+            File.Delete(TestHost.ConfigFile);
+            Assert.IsType<OException>(error);
         }
 
         [Fact]
