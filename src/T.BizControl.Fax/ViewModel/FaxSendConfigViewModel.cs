@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using HSUCF.WPF.Core;
 using System.Windows.Forms;
+using T.BizControl.BaseControl;
 
 namespace T.BizControl.Fax
 {
@@ -131,7 +132,13 @@ namespace T.BizControl.Fax
         /// </summary>
         private void Confirm()
         {
-            ConfigOperateFunc.UpdateFaxTaskConfig(new FaxTaskConfig() { DesiredBPS = this.DesiredBPS, DesiredECM = this.DesiredECM, RetryTimes = this.RetryTimes, DailWait = int.Parse(this.DailWait), MaxFailTimes = this.MaxFailTimes, DocPath = this.DocPath });
+            int dailWait;
+            if (!int.TryParse(this.DailWait, out dailWait))
+            {
+                TMessageBox.ShowTips("重试间隔请输入整数");
+                return;
+            }
+            ConfigOperateFunc.UpdateFaxTaskConfig(new FaxTaskConfig() { DesiredBPS = this.DesiredBPS, DesiredECM = this.DesiredECM, RetryTimes = this.RetryTimes, DailWait = dailWait, MaxFailTimes = this.MaxFailTimes, DocPath = this.DocPath });
             _window.DialogResult = true;
             _window.Close();
         }
